@@ -1,15 +1,78 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.VisualStudio.TemplateWizard;
 using SolidWorksToolsWizard;
 using Xunit;
 
+// REGISTRY_DIR is one per process: these tests stay in one class, which runs one at a time
 public class AddInWizardTests
 {
-	[Fact]
-	public void RunStartedWithoutInstallLeavesSwExeOut()
+	readonly string registry = Path.GetTempPath() + Guid.NewGuid();
+	readonly string install = Path.GetTempPath() + Guid.NewGuid();
+	readonly string folder;
+
+	public AddInWizardTests()
+	{
+		Directory.CreateDirectory(registry);
+		Directory.CreateDirectory(install);
+		Environment.SetEnvironmentVariable("REGISTRY_DIR", registry);
+		folder = install.Replace('/', '\\') + "\\";
+	}
+
+	void WriteKey(string key, string value)
+	{
+		string path = registry + "/" + key.Replace('\\', '/');
+		Directory.CreateDirectory(path);
+		File.WriteAllText(path + "/@", value);
+	}
+
+	void RegisterClsid()
+	{
+		WriteKey(@"HKEY_CLASSES_ROOT\SldWorks.Application\CLSID", "{1}");
+		WriteKey(@"HKEY_CLASSES_ROOT\CLSID\{1}\LocalServer32", folder + "SLDWORKS.exe");
+		File.WriteAllText(install + "/SLDWORKS.exe", "");
+	}
+
+	void RegisterOem()
+	{
+		WriteKey(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\.NETFramework\v2.0.50727\AssemblyFoldersEx\SolidWorks", folder);
+		File.WriteAllText(install + "/sldworks.exe", "");
+	}
+
+	Dictionary<string, string> RunStarted()
 	{
 		Dictionary<string, string> replacements = new Dictionary<string, string>();
 		new AddInWizard().RunStarted(null, replacements, WizardRunKind.AsNewProject, new object[0]);
-		Assert.False(replacements.ContainsKey("$swExe$"));
+		return replacements;
+	}
+
+	[Fact]
+	public void RunStartedWithoutInstallLeavesSwExeOut()
+	{
+		Assert.False(RunStarted().ContainsKey("$swExe$"));
+	}
+
+	[Fact]
+	public void RunStartedFindsInstallThroughClsid()
+	{
+		RegisterClsid();
+		Assert.Equal(folder + "\\SldWorks.exe", RunStarted()["$swExe$"]);
+	}
+
+	[Fact]
+	public void RunStartedFindsInstallThroughOemKey()
+	{
+		RegisterOem();
+		Assert.Equal(folder + "\\SldWorks.exe", RunStarted()["$swExe$"]);
+	}
+
+	[Fact]
+	public void RunStartedWithoutExecutableLeavesSwExeOut()
+	{
+		RegisterClsid();
+		RegisterOem();
+		Directory.Delete(install, true);
+		Assert.False(RunStarted().ContainsKey("$swExe$"));
 	}
 }
