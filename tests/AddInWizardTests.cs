@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using EnvDTE;
 using Microsoft.VisualStudio.TemplateWizard;
 using SolidWorksToolsWizard;
+using VisualStudio;
 using Xunit;
 
 // REGISTRY_DIR is one per process: these tests stay in one class, which runs one at a time
@@ -74,5 +76,15 @@ public class AddInWizardTests
 		RegisterOem();
 		Directory.Delete(install, true);
 		Assert.False(RunStarted().ContainsKey("$swExe$"));
+	}
+
+	[Fact]
+	public void ProjectFinishedGeneratingAddsTheFourReferences()
+	{
+		RegisterClsid();
+		ProjectStandIn project = new ProjectStandIn(typeof(Project), new List<string>());
+		new AddInWizard().ProjectFinishedGenerating((Project)project.GetTransparentProxy());
+		Assert.Equal(new[] { folder + "\\SolidWorks.Interop.sldworks.dll", folder + "\\SolidWorks.Interop.swpublished.dll",
+			folder + "\\SolidWorks.Interop.swconst.dll", folder + "\\SolidWorksTools.dll" }, project.References);
 	}
 }
