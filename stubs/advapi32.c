@@ -16,9 +16,7 @@ int RegOpenKeyEx(uintptr_t hKey, const char *subKey, int ulOptions, int samDesir
 	struct stat info;
 
 	*hkResult = 0;
-	if (hKey - 0x80000000u > 2)
-		return 6;
-	path = malloc(strlen(registry) + strlen(subKey) + 22);
+	path = malloc(strlen(registry) + strlen(subKey) + 24);
 	sprintf(path, "%s/%s/%s", registry, roots[hKey - 0x80000000u], subKey);
 	for (c = path + strlen(registry); *c; c++)
 		if (*c == '\\')
@@ -28,13 +26,14 @@ int RegOpenKeyEx(uintptr_t hKey, const char *subKey, int ulOptions, int samDesir
 		free(path);
 		return 2;
 	}
-	*hkResult = (uintptr_t)path;
+	/* the handle is the path of the key's default value */
+	*hkResult = (uintptr_t)strcat(path, "/@");
 	return 0;
 }
 
 int RegQueryValueEx(uintptr_t hKey, const uint16_t *valueName, int reserved, uint32_t *type, char *data, uint32_t *cbData)
 {
-	char *path, *text, *wide, *in, *out;
+	char *text, *wide, *in, *out;
 	size_t inLeft, outLeft, size;
 	struct stat info;
 	FILE *file;
@@ -43,10 +42,7 @@ int RegQueryValueEx(uintptr_t hKey, const uint16_t *valueName, int reserved, uin
 
 	if (hKey == 0)
 		return 6;
-	path = malloc(strlen((char *)hKey) + 3);
-	sprintf(path, "%s/@", (char *)hKey);
-	file = fopen(path, "rb");
-	free(path);
+	file = fopen((char *)hKey, "rb");
 	if (file == NULL)
 		return 2;
 	fstat(fileno(file), &info);
@@ -74,8 +70,6 @@ int RegQueryValueEx(uintptr_t hKey, const uint16_t *valueName, int reserved, uin
 
 int RegCloseKey(uintptr_t hKey)
 {
-	if (hKey == 0)
-		return 6;
 	free((char *)hKey);
 	return 0;
 }

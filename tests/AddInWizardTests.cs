@@ -10,6 +10,7 @@ using Xunit;
 // REGISTRY_DIR is one per process: these tests stay in one class, which runs one at a time
 public class AddInWizardTests
 {
+	const string OemKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\.NETFramework\v2.0.50727\AssemblyFoldersEx\SolidWorks";
 	readonly string registry = Path.GetTempPath() + Guid.NewGuid();
 	readonly string install = Path.GetTempPath() + Guid.NewGuid();
 	readonly string folder;
@@ -18,6 +19,7 @@ public class AddInWizardTests
 	{
 		Directory.CreateDirectory(registry);
 		Directory.CreateDirectory(install);
+		File.WriteAllText(install + "/sldworks.exe", "");
 		Environment.SetEnvironmentVariable("REGISTRY_DIR", registry);
 		folder = install.Replace('/', '\\') + "\\";
 	}
@@ -32,14 +34,7 @@ public class AddInWizardTests
 	void RegisterClsid()
 	{
 		WriteKey(@"HKEY_CLASSES_ROOT\SldWorks.Application\CLSID", "{1}");
-		WriteKey(@"HKEY_CLASSES_ROOT\CLSID\{1}\LocalServer32", folder + "SLDWORKS.exe");
-		File.WriteAllText(install + "/SLDWORKS.exe", "");
-	}
-
-	void RegisterOem()
-	{
-		WriteKey(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\.NETFramework\v2.0.50727\AssemblyFoldersEx\SolidWorks", folder);
-		File.WriteAllText(install + "/sldworks.exe", "");
+		WriteKey(@"HKEY_CLASSES_ROOT\CLSID\{1}\LocalServer32", folder + "sldworks.exe");
 	}
 
 	Dictionary<string, string> RunStarted()
@@ -65,7 +60,7 @@ public class AddInWizardTests
 	[Fact]
 	public void RunStartedFindsInstallThroughOemKey()
 	{
-		RegisterOem();
+		WriteKey(OemKey, folder);
 		Assert.Equal(folder + "\\SldWorks.exe", RunStarted()["$swExe$"]);
 	}
 
@@ -73,7 +68,7 @@ public class AddInWizardTests
 	public void RunStartedWithoutExecutableLeavesSwExeOut()
 	{
 		RegisterClsid();
-		RegisterOem();
+		WriteKey(OemKey, folder);
 		Directory.Delete(install, true);
 		Assert.False(RunStarted().ContainsKey("$swExe$"));
 	}
