@@ -73,6 +73,7 @@ namespace SolidWorksToolsWizard
 					#if BETA
 					Debug.Fail(e.ToString());
 					#endif
+					MessageBox.Show("Could not add SolidWorks references.\n\n" + e.Message + "\n\n You will have to manually add SolidWorks references", "SW template");
 				}
 			}
 			else
