@@ -149,7 +149,7 @@ namespace SolidWorksToolsWizard
 			if (dllPtr != UIntPtr.Zero)
 			{
 				string CLSID;
-				uint lpcbData = (UInt32)1024;
+				uint lpcbData = 1024;
 				uint lpType;
 				StringBuilder lpData = new StringBuilder((int)lpcbData);
 				RegQueryValueEx(dllPtr, String.Empty, 0, out lpType, lpData, ref lpcbData);
@@ -160,7 +160,7 @@ namespace SolidWorksToolsWizard
 
 				RegOpenKeyEx(HKEY_CLASSES_ROOT, @"CLSID\" + CLSID + @"\LocalServer32", 0, KEY_READ + option, out dllPtr);
 
-				lpcbData = (UInt32)1024;
+				lpcbData = 1024;
 				lpData = new StringBuilder((int)lpcbData);
 				RegQueryValueEx(dllPtr, String.Empty, 0, out lpType, lpData, ref lpcbData);
 
@@ -176,7 +176,7 @@ namespace SolidWorksToolsWizard
 				RegOpenKeyEx(HKEY_LOCAL_MACHINE, @"SOFTWARE\Microsoft\.NETFramework\v2.0.50727\AssemblyFoldersEx\SolidWorks", 0, KEY_READ + option, out dllPtr);
 				if (dllPtr != UIntPtr.Zero)
 				{
-					uint lpcbData = (UInt32)1024;
+					uint lpcbData = 1024;
 					uint lpType;
 					StringBuilder lpData = new StringBuilder((int)lpcbData);
 					RegQueryValueEx(dllPtr, String.Empty, 0, out lpType, lpData, ref lpcbData);
@@ -197,11 +197,9 @@ namespace SolidWorksToolsWizard
 		private String ParseSWPath(string swPath)
 		{
 			int BSlash = 0;
-			String Base;
 
 			BSlash = swPath.LastIndexOf(@"\", swPath.Length - 1);
-			Base = swPath.Substring(0, BSlash + 1);
-			return Base;
+			return swPath.Substring(0, BSlash + 1);
 		}
 
 
